@@ -527,5 +527,17 @@ namespace WikiTool
 		private delegate void CloseWindow();
 
 		private delegate void SetTextDelegate(TextBox textBox, string message);
+
+		/// <summary>
+		/// Progress codes that WikiDownloader reports; downloadWorker_ProgressChanged reads them.
+		/// </summary>
+		public enum LoggingState
+		{
+			Disable = 0,
+			Skip = 1,
+			Success = 2,
+			Error = 3,
+			Start = 4
+		}
 	}
 }
