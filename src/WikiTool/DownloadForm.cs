@@ -124,18 +124,20 @@ namespace WikiTool
 			{
 				case 0:
 					{
+						downloadWikiList.SelectedIndex++;
 						DownloadConfig.URLConfig uRLConfig = e.UserState as DownloadConfig.URLConfig;
 						AppendText(downloadProgress, uRLConfig.Title + "のダウンロードをキャンセルします。");
 						break;
 					}
 				case 1:
+					downloadWikiList.SelectedIndex++;
 					AppendText(downloadProgress, "タイトル未入力のためダウンロードをキャンセルします。");
 					break;
 				case 4:
 					{
-						// Code 4 moves to the next site by advancing the list selection and
-						// reading urlList at that index, so list items must stay in urlList order,
-						// one item per entry.
+						// Codes 0, 1 and 4 each move to the next site by advancing the list
+						// selection; code 4 reads urlList at that index, so list items must stay in
+						// urlList order, one item per entry.
 						downloadWikiList.SelectedIndex++;
 						DownloadConfig.URLConfig url = downloadConfig.urlList[downloadWikiList.SelectedIndex];
 						SetUrlConfig(url);

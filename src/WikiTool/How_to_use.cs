@@ -48,9 +48,8 @@ namespace WikiTool
 				var saveDir = xmldoc.DocumentElement.SelectSingleNode("descendant::saveDirectory/@path");
 				if (saveDir == null)
 				{
-					// Without a saveDirectory node this is the executable's file path, not its
-					// folder.
-					SaveDirectory = System.Reflection.Assembly.GetEntryAssembly().Location;
+					// Without a saveDirectory node this is the executable's folder.
+					SaveDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
 					return;
 				}
 				SaveDirectory = saveDir.Value;
