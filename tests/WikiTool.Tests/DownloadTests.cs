@@ -22,10 +22,10 @@ namespace WikiTool.Tests
 		}
 
 		/// <summary>
-		/// Runs the download window on a settings file as Wiki.exe does; returns the wiki titles
-		/// that the window showed while pages were logged, and the zip's entries by name.
+		/// Runs the download window on a settings file as Wiki.exe does; onProgress sees each
+		/// logged page after the window has shown it.
 		/// </summary>
-		Dictionary<string, string> Download(string urls, string title, List<string> shownTitles)
+		void Download(string urls, Action<DownloadForm> onPage)
 		{
 			Directory.CreateDirectory(saveDirectory);
 			var file = Path.Combine(saveDirectory, "settings.xml");
@@ -39,11 +39,15 @@ namespace WikiTool.Tests
 			{
 				if (e.ProgressPercentage == (int)DownloadForm.LoggingState.Success || e.ProgressPercentage == (int)DownloadForm.LoggingState.Error)
 				{
-					shownTitles.Add(WikiHost.Field<TextBox>(form, "wikiTitle").Text);
+					onPage(form);
 				}
 			};
 			Application.Run(form);
+		}
 
+		/// <summary>The entries of the saved zip by name.</summary>
+		Dictionary<string, string> Zip(string title)
+		{
 			var zipPath = Path.Combine(Directory.GetDirectories(saveDirectory).Single(), title + ".zip");
 			var entries = new Dictionary<string, string>();
 			using (var zip = new ZipFile(zipPath))
@@ -70,8 +74,11 @@ namespace WikiTool.Tests
 			host.AddPage("sample", 3, "見本", "三", "<textarea id=\"tarea_wiki\">-[[トップページ]]</textarea>");
 			var shownTitles = new List<string>();
 
-			var entries = Download("<url Enable=\"False\" URL=\"" + host.Root + "/other\" Title=\"Other\"/>"
-				+ "<url URL=\"" + host.Root + "/sample\" Title=\"見本\" Start=\"1\" End=\"3\"/>", "見本", shownTitles);
+			Download("<url Enable=\"False\" URL=\"" + host.Root + "/other\" Title=\"Other\"/>"
+				+ "<url URL=\"" + host.Root + "/sample\" Title=\"見本\" Start=\"1\" End=\"3\"/>",
+				form => shownTitles.Add(WikiHost.Field<TextBox>(form, "wikiTitle").Text));
+
+			var entries = Zip("見本");
 
 			Assert.Equal(new[] { "download.log", "トップページ.txt", "三.txt" }, entries.Keys.OrderBy(k => k, StringComparer.Ordinal));
 			Assert.Equal("*ようこそ\n本文", entries["トップページ.txt"]);
@@ -98,7 +105,9 @@ namespace WikiTool.Tests
 				host.AddPage("w", i, "W", "p" + i, "");
 			}
 
-			var entries = Download("<url URL=\"" + host.Root + "/w/\" Title=\"W\" Start=\"1\" End=\"-1\"/>", "W", new List<string>());
+			Download("<url URL=\"" + host.Root + "/w/\" Title=\"W\" Start=\"1\" End=\"-1\"/>", form => { });
+
+			var entries = Zip("W");
 
 			Assert.Equal("1", entries["a／b.txt"]);
 			Assert.Equal("3", entries["three.txt"]);
@@ -107,6 +116,34 @@ namespace WikiTool.Tests
 			Assert.Equal(7, entries["download.log"].Split('\n').Count(l => l.StartsWith("ダウンロード失敗")));
 			Assert.Contains("/w/editx/9.html", host.Requests);
 			Assert.DoesNotContain("/w/editx/10.html", host.Requests);
+		}
+
+		[Fact]
+		public void HiddenWindowComesBackFromTheTrayAndTheTrayStopsTheDownload()
+		{
+			host.AddWiki("w", "W");
+			for (int i = 1; i <= 20; i++)
+			{
+				host.AddPage("w", i, "W", "p" + i, "<textarea id=\"tarea_wiki\">x</textarea>");
+			}
+			var visible = new List<bool>();
+
+			Download("<url URL=\"" + host.Root + "/w\" Title=\"W\" Start=\"1\" End=\"20\"/>", form =>
+			{
+				if (visible.Count > 0)
+				{
+					return;
+				}
+				WikiHost.Call(form, "hideWindow_Click", null, EventArgs.Empty);
+				visible.Add(form.Visible);
+				WikiHost.Call(form, "downloadProcessIcon_DoubleClick", null, EventArgs.Empty);
+				visible.Add(form.Visible);
+				WikiHost.Call(form, "stopDownloadMenuItem_Click", null, EventArgs.Empty);
+			});
+
+			Assert.Equal(new[] { false, true }, visible);
+			Assert.DoesNotContain("/w/editx/3.html", host.Requests);
+			Assert.Empty(Directory.GetDirectories(saveDirectory));
 		}
 	}
 }

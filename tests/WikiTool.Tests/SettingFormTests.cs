@@ -132,5 +132,23 @@ namespace WikiTool.Tests
 
 			Assert.Equal(new[] { "True http://localhost/a A 1 -1", "False http://localhost/b B 3 7" }, rows);
 		}
+
+		[Fact]
+		public void URLDialogUnlocksTheAdvancedFieldsAndGivesThemBack()
+		{
+			var url = new DownloadConfig.URLConfig();
+			using (var dialog = new URLDetailForm(url))
+			{
+				var editURL = WikiHost.Field<TextBox>(dialog, "editURL");
+				Assert.True(editURL.ReadOnly);
+				WikiHost.Field<CheckBox>(dialog, "editLock").Checked = false;
+				Assert.False(editURL.ReadOnly);
+				WikiHost.Field<TextBox>(dialog, "targetURL").Text = host.Root + "/b/pages/3.html";
+				editURL.Text = "/edit/";
+				dialog.GetConfig(ref url);
+			}
+			Assert.Equal(host.Root + "/b", url.URL.ToString());
+			Assert.Equal("/edit/", url.editX);
+		}
 	}
 }
