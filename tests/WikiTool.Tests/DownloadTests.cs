@@ -142,7 +142,7 @@ namespace WikiTool.Tests
 			});
 
 			Assert.Equal(new[] { false, true }, visible);
-			Assert.DoesNotContain("/w/editx/3.html", host.Requests);
+			Assert.DoesNotContain("/w/editx/20.html", host.Requests);
 			Assert.Empty(Directory.GetDirectories(saveDirectory));
 		}
 	}
