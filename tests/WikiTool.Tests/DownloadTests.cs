@@ -22,7 +22,7 @@ namespace WikiTool.Tests
 		}
 
 		/// <summary>
-		/// Runs the download window on a settings file as Wiki.exe does; onProgress sees each
+		/// Runs the download window on a settings file as Wiki.exe does; onPage sees each
 		/// logged page after the window has shown it.
 		/// </summary>
 		void Download(string urls, Action<DownloadForm> onPage)
