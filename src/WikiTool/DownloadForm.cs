@@ -177,7 +177,12 @@ namespace WikiTool
 
 		private void downloadWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			// The form closes however the worker ended, whether it finished, was stopped or threw.
+			// The form closes however the worker ended, whether it finished, was stopped or threw;
+			// an error is shown first.
+			if (e.Error != null)
+			{
+				MessageBox.Show("ダウンロードに失敗しました。" + Environment.NewLine + e.Error.Message, "@wiki保存ツール");
+			}
 			CloseDialog();
 		}
 

@@ -26,9 +26,13 @@ namespace WikiTool
 				var urlConfig = new URLConfig();
 				foreach (System.Xml.XmlAttribute attribute in urlNode.Attributes)
 				{
-					// GetProperty returns null for an attribute with no matching property, so the
-					// next line would throw on an unknown attribute name.
+					// GetProperty returns null for an attribute with no matching property; such an
+					// attribute is skipped.
 					var properties = urlConfig.GetType().GetProperty(attribute.Name);
+					if (properties == null)
+					{
+						continue;
+					}
 					if (properties.Name == "URL")
 					{
 						// URL has a private setter, so it goes through SetURL, which normalises
@@ -181,24 +185,24 @@ namespace WikiTool
 			}
 			/// <summary>
 			/// Equality and hash use URL only, so two configs for the same site count as
-			/// duplicates; a null URL or null obj throws here.
+			/// duplicates; a null obj is never equal.
 			/// </summary>
 			public override bool Equals(object obj)
 			{
-				if (obj.GetType() == this.GetType())
+				if (obj != null && obj.GetType() == this.GetType())
 				{
 					Uri url = (obj as URLConfig).URL;
-					return URL.Equals(url);
+					return Object.Equals(URL, url);
 				}
 				return false;
 			}
 			public override int GetHashCode()
 			{
-				return URL.GetHashCode();
+				return (URL == null) ? 0 : URL.GetHashCode();
 			}
 			public string GetDownloadPath(int i)
 			{
-				string result = URL.ToString();
+				string result = (URL == null) ? null : URL.ToString();
 				if (String.IsNullOrEmpty(result))
 				{
 					return null;

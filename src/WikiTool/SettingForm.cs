@@ -189,9 +189,9 @@ namespace WikiTool
 			{
 				foreach (DataGridViewCell cell in row.Cells)
 				{
-					// Every cell is assumed non-null; the tab-separated output is the same shape
-					// the paste handler reads back one line per row.
-					copyText += cell.Value.ToString();
+					// An empty cell is copied as empty text; the tab-separated output is the same
+					// shape the paste handler reads back one line per row.
+					copyText += Convert.ToString(cell.Value);
 					copyText += "\t";
 				}
 				copyText += Environment.NewLine;

@@ -52,15 +52,14 @@ namespace WikiTool
 					string CurrentDownloadDirectory = global::WikiTool.WikiToolIO.CreateWorkingDirectory(title);
 					int error = 0;
 					int start = url.Start;
-					// With no end, end+1 is -99, which i starting at Start never reaches going up,
-					// so the loop runs until errors or cancellation stop it. A Start already
-					// greater than End also never meets end+1.
+					// With no end (-100) the loop runs until errors or cancellation stop it; a
+					// Start greater than End fetches nothing.
 					int end = (url.End < 0) ? (-100) : url.End;
 					string logFile = WikiToolIO.CreateWorkingFile(CurrentDownloadDirectory, "download", ".log");
 					using (var logWriter = new StreamWriter(logFile))
 					{
 						StartLogging(logWriter, url.URL, title, start, end, downloadWorker);
-						for (var i = start; i != end + 1; i++)
+						for (var i = start; end < 0 || i <= end; i++)
 						{
 							if (!form.IsDownloading)
 							{
@@ -77,8 +76,8 @@ namespace WikiTool
 									break;
 								}
 								string downloadedHTML = "";
-								// Two attempts; after the second failure the long sleep happens
-								// before the page is logged as failed.
+								// Two attempts; after the second failure a longer wait, ended early by a
+								// stop, happens before the page is logged as failed.
 								for (int t = 0; t < 2; t++)
 								{
 									try
@@ -94,7 +93,10 @@ namespace WikiTool
 										}
 										else
 										{
-											Thread.Sleep(500000);
+											for (int w = 0; w < 50 && form.IsDownloading; w++)
+											{
+												Thread.Sleep(100);
+											}
 										}
 									}
 								}
@@ -168,9 +170,11 @@ namespace WikiTool
 									break;
 								}
 							}
-							catch
+							catch (Exception ex)
 							{
-								// Any unexpected exception ends the current site only.
+								// Any unexpected exception is logged as a failure and ends the current
+								// site only.
+								ErrorLogging(logWriter, url.GetDownloadPath(i) + "\t" + ex.Message, downloadWorker);
 								break;
 							}
 						}
@@ -236,9 +240,9 @@ namespace WikiTool
 
 		public void SaveWikiPages(string tempDirectory, string savePath)
 		{
-			// The slashes in the format make the folder path savePath/timestamp/.
+			// The escaped slashes in the format make the folder path savePath/timestamp/.
 			var nowTime = 
-				DateTime.Now.ToString("/yyyy年MM月dd日-HH時mm分ss秒/");
+				DateTime.Now.ToString(@"\/yyyy年MM月dd日-HH時mm分ss秒\/");
 			Directory.CreateDirectory(savePath + nowTime);
 			var downloadedDocuments = Directory.GetDirectories(tempDirectory);
 			foreach(var directory in downloadedDocuments)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -69,6 +70,10 @@ namespace WikiTool.Tests
 				new object[] { line.Enable, line.URL.ToString(), line.Title, line.Start, line.End });
 			Assert.Equal(line, new DownloadConfig.URLConfig("True\thttp://www1.example.jp/site\t別名\t1\t-1"));
 			Assert.NotEqual(line, new DownloadConfig.URLConfig("False\thttp://www1.example.jp/other\tタイトル\t4\t8"));
+			// A config without a URL, or no config at all, is equal to none and hashes.
+			Assert.False(line.Equals(null));
+			Assert.False(new DownloadConfig.URLConfig().Equals(line));
+			Assert.DoesNotContain(new DownloadConfig.URLConfig(), new HashSet<DownloadConfig.URLConfig> { line });
 		}
 
 		[Theory]

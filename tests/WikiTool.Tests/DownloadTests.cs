@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
@@ -72,10 +74,12 @@ namespace WikiTool.Tests
 			host.AddPage("sample", 1, "見本", "トップページ", "<textarea id=\"tarea_wiki\" name=\"source\">*ようこそ\n本文</textarea>");
 			host.AddPage("sample", 2, "見本", "メニュー/サイド", "<p>入力欄なし</p>");
 			host.AddPage("sample", 3, "見本", "三", "<textarea id=\"tarea_wiki\">-[[トップページ]]</textarea>");
+			// A page name too long for a file name fails to save and is logged.
+			host.AddPage("sample", 4, "見本", new string('長', 300), "<textarea id=\"tarea_wiki\">x</textarea>");
 			var shownTitles = new List<string>();
 
 			Download("<url Enable=\"False\" URL=\"" + host.Root + "/other\" Title=\"Other\"/>"
-				+ "<url URL=\"" + host.Root + "/sample\" Title=\"見本\" Start=\"1\" End=\"3\"/>",
+				+ "<url URL=\"" + host.Root + "/sample\" Title=\"見本\" Start=\"1\" End=\"4\"/>",
 				form => shownTitles.Add(WikiHost.Field<TextBox>(form, "wikiTitle").Text));
 
 			var entries = Zip("見本");
@@ -87,9 +91,59 @@ namespace WikiTool.Tests
 			Assert.Contains("ダウンロード成功\t" + host.Root + "/sample/editx/1.html\tトップページ\tトップページ.txt\ttarea_wiki", log);
 			Assert.Contains("ダウンロード失敗\t" + host.Root + "/sample/editx/2.html", log);
 			Assert.Contains("ダウンロード成功\t" + host.Root + "/sample/editx/3.html\t三\t三.txt\ttarea_wiki", log);
+			Assert.Contains("ダウンロード失敗\t" + host.Root + "/sample/editx/4.html\t", log);
 			Assert.DoesNotContain(host.Requests, r => r.StartsWith("/other"));
 			// While the second wiki downloads, the window shows it, not the disabled one before it.
-			Assert.Equal(new[] { "見本", "見本", "見本" }, shownTitles);
+			Assert.Equal(new[] { "見本", "見本", "見本", "見本" }, shownTitles);
+		}
+
+		[Fact]
+		public void AFailedDownloadIsShownBeforeTheWindowCloses()
+		{
+			var shown = new List<string>();
+			var timer = new System.Windows.Forms.Timer { Interval = 100 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+				{
+					shown.Add(open.Text);
+					open.Close();
+				}
+			};
+			timer.Start();
+
+			Download("<url URL=\"" + host.Root + "/w\" Title=\"W\" encoding=\"no-such-encoding\"/>", form => { });
+
+			timer.Dispose();
+			Assert.Equal(new[] { "@wiki保存ツール" }, shown);
+		}
+
+		[Fact]
+		public void StoppingEndsTheWaitAfterAPageFailsTwice()
+		{
+			host.AddWiki("w", "W");
+			host.AddPage("w", 1, "W", "p1", "<textarea id=\"tarea_wiki\">x</textarea>");
+			var stopped = new Stopwatch();
+
+			Download("<url URL=\"" + host.Root + "/w\" Title=\"W\" Start=\"1\" End=\"2\"/>", form =>
+			{
+				new Thread(() =>
+				{
+					for (int requests = 0; requests < 2; Thread.Sleep(50))
+					{
+						lock (host.Requests)
+						{
+							requests = host.Requests.Count(r => r == "/w/editx/2.html");
+						}
+					}
+					Thread.Sleep(300);
+					stopped.Start();
+					WikiHost.Call(form, "stopDownloadMenuItem_Click", null, EventArgs.Empty);
+				}) { IsBackground = true }.Start();
+			});
+
+			Assert.InRange(stopped.ElapsedMilliseconds, 0, 1000);
+			Assert.Empty(Directory.GetDirectories(saveDirectory));
 		}
 
 		[Fact]

@@ -111,7 +111,8 @@ namespace WikiTool.Tests
 		public void PastingCopiedRowsAddsOnlyTheUnlisted()
 		{
 			var config = new DownloadConfig();
-			config.urlList.Add(new DownloadConfig.URLConfig("True\thttp://localhost/a\tA\t1\t-1"));
+			// An entry without a title leaves an empty cell, copied as empty text.
+			config.urlList.Add(new DownloadConfig.URLConfig("True\thttp://localhost/a\t\t1\t-1") { Title = null });
 			config.urlList.Add(new DownloadConfig.URLConfig("False\thttp://localhost/b\tB\t3\t7"));
 			var form = new SettingForm(config);
 			string[] rows = null;
@@ -130,7 +131,7 @@ namespace WikiTool.Tests
 					.Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
 			}, "close");
 
-			Assert.Equal(new[] { "True http://localhost/a A 1 -1", "False http://localhost/b B 3 7" }, rows);
+			Assert.Equal(new[] { "True http://localhost/a  1 -1", "False http://localhost/b B 3 7" }, rows);
 		}
 
 		[Fact]
