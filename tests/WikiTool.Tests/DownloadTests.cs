@@ -124,10 +124,15 @@ namespace WikiTool.Tests
 			host.AddWiki("w", "W");
 			host.AddPage("w", 1, "W", "p1", "<textarea id=\"tarea_wiki\">x</textarea>");
 			var stopped = new Stopwatch();
+			Thread stopper = null;
 
 			Download("<url URL=\"" + host.Root + "/w\" Title=\"W\" Start=\"1\" End=\"2\"/>", form =>
 			{
-				new Thread(() =>
+				if (stopper != null)
+				{
+					return;
+				}
+				stopper = new Thread(() =>
 				{
 					for (int requests = 0; requests < 2; Thread.Sleep(50))
 					{
@@ -139,7 +144,8 @@ namespace WikiTool.Tests
 					Thread.Sleep(300);
 					stopped.Start();
 					WikiHost.Call(form, "stopDownloadMenuItem_Click", null, EventArgs.Empty);
-				}) { IsBackground = true }.Start();
+				}) { IsBackground = true };
+				stopper.Start();
 			});
 
 			Assert.InRange(stopped.ElapsedMilliseconds, 0, 1000);
