@@ -117,26 +117,26 @@ namespace WikiTool
 
 		private void downloadWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
 		{
-			// Progress codes: 0 means a site was cancelled (UserState is its URLConfig), 1 means
-			// no title was entered, 2 and 3 log the string in UserState, 4 starts the next site.
-			// Any other code is ignored.
+			// Progress codes: Disable means a site was cancelled (UserState is its URLConfig), Skip
+			// means no title was entered, Success and Error log the string in UserState, Start starts
+			// the next site. Any other code is ignored.
 			switch (e.ProgressPercentage)
 			{
-				case 0:
+				case (int)LoggingState.Disable:
 					{
 						downloadWikiList.SelectedIndex++;
 						DownloadConfig.URLConfig uRLConfig = e.UserState as DownloadConfig.URLConfig;
 						AppendText(downloadProgress, uRLConfig.Title + "のダウンロードをキャンセルします。");
 						break;
 					}
-				case 1:
+				case (int)LoggingState.Skip:
 					downloadWikiList.SelectedIndex++;
 					AppendText(downloadProgress, "タイトル未入力のためダウンロードをキャンセルします。");
 					break;
-				case 4:
+				case (int)LoggingState.Start:
 					{
-						// Codes 0, 1 and 4 each move to the next site by advancing the list
-						// selection; code 4 reads urlList at that index, so list items must stay in
+						// Disable, Skip and Start each move to the next site by advancing the list
+						// selection; Start reads urlList at that index, so list items must stay in
 						// urlList order, one item per entry.
 						downloadWikiList.SelectedIndex++;
 						DownloadConfig.URLConfig url = downloadConfig.urlList[downloadWikiList.SelectedIndex];
@@ -144,8 +144,8 @@ namespace WikiTool
 						AppendText(downloadProgress, (string)e.UserState);
 						break;
 					}
-				case 2:
-				case 3:
+				case (int)LoggingState.Success:
+				case (int)LoggingState.Error:
 					AppendText(downloadProgress, (string)e.UserState);
 					break;
 			}
@@ -213,7 +213,7 @@ namespace WikiTool
 			{
 				SetText(downloadSettings, url.URL.ToString() + "/pages/" + url.Start.ToString() + ".html から " + url.End.ToString() + ".html まで取得します。");
 			}
-			// Clearing the log keeps each site's messages separate; the text for code 4 is
+			// Clearing the log keeps each site's messages separate; the Start text is
 			// appended after this.
 			SetText(downloadProgress, "");
 		}
