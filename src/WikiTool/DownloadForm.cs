@@ -106,12 +106,12 @@ namespace WikiTool
 		{
 			DownloadConfig downloadConfig = e.Argument as DownloadConfig;
 			WikiDownloader wikiDownloader = new WikiDownloader();
-			string downloadKey = wikiDownloader.Download(downloadConfig, downloadWorker, this);
+			string tempDirectory = wikiDownloader.Download(downloadConfig, downloadWorker, this);
 			// Stopping only clears the flag; Download is expected to watch IsDownloading and
 			// return early, and this check skips saving when the user stopped.
 			if (IsDownloading)
 			{
-				wikiDownloader.SaveWikiPages(downloadKey, downloadConfig.SaveDirectory);
+				wikiDownloader.SaveWikiPages(tempDirectory, downloadConfig.SaveDirectory);
 			}
 		}
 
@@ -125,8 +125,8 @@ namespace WikiTool
 				case (int)LoggingState.Disable:
 					{
 						downloadWikiList.SelectedIndex++;
-						DownloadConfig.URLConfig uRLConfig = e.UserState as DownloadConfig.URLConfig;
-						AppendText(downloadProgress, uRLConfig.Title + "のダウンロードをキャンセルします。");
+						DownloadConfig.URLConfig urlConfig = e.UserState as DownloadConfig.URLConfig;
+						AppendText(downloadProgress, urlConfig.Title + "のダウンロードをキャンセルします。");
 						break;
 					}
 				case (int)LoggingState.Skip:

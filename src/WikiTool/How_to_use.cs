@@ -28,22 +28,22 @@ namespace WikiTool
 				{
 					// GetProperty returns null for an attribute with no matching property; such an
 					// attribute is skipped.
-					var properties = urlConfig.GetType().GetProperty(attribute.Name);
-					if (properties == null)
+					var property = urlConfig.GetType().GetProperty(attribute.Name);
+					if (property == null)
 					{
 						continue;
 					}
-					if (properties.Name == "URL")
+					if (property.Name == "URL")
 					{
 						// URL has a private setter, so it goes through SetURL, which normalises
 						// the text with the configured regex.
 						urlConfig.SetURL(attribute.Value);
 					}
-					else if (properties.CanWrite)
+					else if (property.CanWrite)
 					{
 						// Convert.ChangeType throws on text that does not parse, such as a
 						// non-numeric Start.
-						properties.SetValue(urlConfig, Convert.ChangeType(attribute.Value, properties.PropertyType), null);
+						property.SetValue(urlConfig, Convert.ChangeType(attribute.Value, property.PropertyType), null);
 					}
 				}
 				urlList.Add(urlConfig);
@@ -71,10 +71,10 @@ namespace WikiTool
 				urlListNode.AppendChild(urlNode);
 				// Every public property is written, URL included, so Load can read the file back;
 				// a null value becomes an empty attribute.
-				foreach (var properties in urlConfig.GetType().GetProperties())
+				foreach (var property in urlConfig.GetType().GetProperties())
 				{
-					var attribute = xmldoc.CreateAttribute(properties.Name);
-					attribute.Value = (properties.GetValue(urlConfig, null) == null) ? "" : properties.GetValue(urlConfig, null).ToString();
+					var attribute = xmldoc.CreateAttribute(property.Name);
+					attribute.Value = (property.GetValue(urlConfig, null) == null) ? "" : property.GetValue(urlConfig, null).ToString();
 					urlNode.Attributes.Append(attribute);
 				}
 			}

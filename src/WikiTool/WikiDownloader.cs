@@ -185,9 +185,9 @@ namespace WikiTool
 				return savedDirectory;
 			}
 		}
-		private void SuccessLogging(StreamWriter logWriter, string downloadUrlPath, string pageTitle, string fileTitle, string id, BackgroundWorker downloadWorker)
+		private void SuccessLogging(StreamWriter logWriter, string downloadUrlPath, string pageTitle, string fileName, string id, BackgroundWorker downloadWorker)
 		{
-			logWriter.WriteLine("ダウンロード成功\t" + downloadUrlPath + "\t" + pageTitle + "\t" + fileTitle + "\t" + id);
+			logWriter.WriteLine("ダウンロード成功\t" + downloadUrlPath + "\t" + pageTitle + "\t" + fileName + "\t" + id);
 			logWriter.Flush();
 			downloadWorker.ReportProgress((int)DownloadForm.LoggingState.Success, "成功 : " + downloadUrlPath);
 		}
