@@ -67,7 +67,6 @@ namespace WikiTool
 		}
 
 		public DownloadForm(DownloadConfig config)
-			: base()
 		{
 			InitializeComponent();
 			SetDownloadConfig(config);
@@ -190,8 +189,7 @@ namespace WikiTool
 		{
 			if (base.InvokeRequired)
 			{
-				CloseWindow method = new CloseWindow(CloseDialog);
-				Invoke(method);
+				Invoke(new CloseWindow(CloseDialog));
 			}
 			else
 			{

@@ -121,7 +121,7 @@ namespace WikiTool
 				}
 				// The regex from settings must define named groups hostName and siteName; any
 				// other text yields a null URL.
-				Match m = Regex.Match(urlText, global::WikiTool.Properties.Settings.Default.wikiURL);
+				Match m = Regex.Match(urlText, Properties.Settings.Default.wikiURL);
 				if (m.Success)
 				{
 					url = new Uri("http://" + m.Groups["hostName"].Value + "/" + m.Groups["siteName"].Value);
@@ -191,8 +191,7 @@ namespace WikiTool
 			{
 				if (obj != null && obj.GetType() == this.GetType())
 				{
-					Uri url = (obj as URLConfig).URL;
-					return Object.Equals(URL, url);
+					return Object.Equals(URL, ((URLConfig)obj).URL);
 				}
 				return false;
 			}

@@ -49,7 +49,7 @@ namespace WikiTool
 						downloadWorker.ReportProgress((int)DownloadForm.LoggingState.Skip, url);
 						continue;
 					}
-					string CurrentDownloadDirectory = global::WikiTool.WikiToolIO.CreateWorkingDirectory(title);
+					string CurrentDownloadDirectory = WikiToolIO.CreateWorkingDirectory(title);
 					int error = 0;
 					int start = url.Start;
 					// With no end (-100) the loop runs until errors or cancellation stop it; a
@@ -181,8 +181,7 @@ namespace WikiTool
 					}
 				}
 				// All sites share one working root, so it is returned once for zipping.
-				var savedDirectory = WikiToolIO.GetCurrentWorkingDirectoryName();
-				return savedDirectory;
+				return WikiToolIO.GetCurrentWorkingDirectoryName();
 			}
 		}
 		private void SuccessLogging(StreamWriter logWriter, string downloadUrlPath, string pageTitle, string fileName, string id, BackgroundWorker downloadWorker)
@@ -222,8 +221,7 @@ namespace WikiTool
 				// title with the site title prefix removed is used.
 				if (element.GetType() == typeof(HTMLInputElementClass))
 				{
-					var resultString = ((HTMLInputElementClass)element).defaultValue;
-					return resultString;
+					return ((HTMLInputElementClass)element).defaultValue;
 				}
 			}
 			string title = htmlDocument.title;
@@ -241,8 +239,7 @@ namespace WikiTool
 		public void SaveWikiPages(string tempDirectory, string savePath)
 		{
 			// The escaped slashes in the format make the folder path savePath/timestamp/.
-			var nowTime = 
-				DateTime.Now.ToString(@"\/yyyy年MM月dd日-HH時mm分ss秒\/");
+			var nowTime = DateTime.Now.ToString(@"\/yyyy年MM月dd日-HH時mm分ss秒\/");
 			Directory.CreateDirectory(savePath + nowTime);
 			var downloadedDocuments = Directory.GetDirectories(tempDirectory);
 			foreach(var directory in downloadedDocuments)
