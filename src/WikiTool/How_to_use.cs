@@ -48,16 +48,14 @@ namespace WikiTool
 				}
 				urlList.Add(urlConfig);
 			}
+			var saveDir = xmldoc.DocumentElement.SelectSingleNode("descendant::saveDirectory/@path");
+			if (saveDir == null)
 			{
-				var saveDir = xmldoc.DocumentElement.SelectSingleNode("descendant::saveDirectory/@path");
-				if (saveDir == null)
-				{
-					// Without a saveDirectory node this is the executable's folder.
-					SaveDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
-					return;
-				}
-				SaveDirectory = saveDir.Value;
+				// Without a saveDirectory node this is the executable's folder.
+				SaveDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
+				return;
 			}
+			SaveDirectory = saveDir.Value;
 		}
 		public void Save(string fileName)
 		{
@@ -78,19 +76,17 @@ namespace WikiTool
 					urlNode.Attributes.Append(attribute);
 				}
 			}
+			System.Xml.XmlNode saveDir = xmldoc.CreateElement("saveDirectory");
+			xmldoc.DocumentElement.AppendChild(saveDir);
+			var attr = xmldoc.CreateAttribute("path");
+			attr.Value = SaveDirectory;
+			saveDir.Attributes.Append(attr);
+			// Deleting first means a failed Save leaves no old file behind.
+			if (System.IO.File.Exists(fileName))
 			{
-				System.Xml.XmlNode saveDir = xmldoc.CreateElement("saveDirectory");
-				xmldoc.DocumentElement.AppendChild(saveDir);
-				var attr = xmldoc.CreateAttribute("path");
-				attr.Value = SaveDirectory;
-				saveDir.Attributes.Append(attr);
-				// Deleting first means a failed Save leaves no old file behind.
-				if (System.IO.File.Exists(fileName))
-				{
-					System.IO.File.Delete(fileName);
-				}
-				xmldoc.Save(fileName);
+				System.IO.File.Delete(fileName);
 			}
+			xmldoc.Save(fileName);
 		}
 		public class URLConfig
 		{
@@ -289,11 +285,9 @@ namespace WikiTool
 		{
 			// Creates the temp root on first use, so later folders share it.
 			if (String.IsNullOrEmpty(io.currentDirectoryName)) GetNextWorkingDirectoryName();
-			{
-				var fName = GetSafeFileName(dirName);
-				System.IO.Directory.CreateDirectory(io.currentDirectoryName + fName);
-				return io.currentDirectoryName + fName + "\\";
-			}
+			var fName = GetSafeFileName(dirName);
+			System.IO.Directory.CreateDirectory(io.currentDirectoryName + fName);
+			return io.currentDirectoryName + fName + "\\";
 		}
 		public static string CreateWorkingFile(string fileName, string extension)
 		{
@@ -317,25 +311,21 @@ namespace WikiTool
 			{
 				extension = "." + extension;
 			}
+			var fName = GetSafeFileName(fileName);
+			if (!System.IO.File.Exists(directoryName + fName + extension))
 			{
-				var fName = GetSafeFileName(fileName);
-			{
-				if (!System.IO.File.Exists(directoryName + fName + extension))
-				{
-					return directoryName + fName + extension;
-				}
-				// Appends (1), then rewrites the trailing number until a free name is found, e.g.
-				// log.log, log(1).log, log(2).log.
-				int i = 1;
-				fName += "(" + i + ")";
-				while (System.IO.File.Exists(directoryName + fName + extension))
-				{
-					i += 1;
-					fName = Regex.Replace(fName, "\\([0-9]+\\)$", "(" + i + ")");
-				}
 				return directoryName + fName + extension;
 			}
+			// Appends (1), then rewrites the trailing number until a free name is found, e.g.
+			// log.log, log(1).log, log(2).log.
+			int i = 1;
+			fName += "(" + i + ")";
+			while (System.IO.File.Exists(directoryName + fName + extension))
+			{
+				i += 1;
+				fName = Regex.Replace(fName, "\\([0-9]+\\)$", "(" + i + ")");
 			}
+			return directoryName + fName + extension;
 		}
 		public static string GetNextWorkingDirectoryName()
 		{
